@@ -1,0 +1,209 @@
+using UnityEngine;
+using TMPro;
+using UnityEngine.SceneManagement;
+using DG.Tweening;
+
+public class GameOverUI : MonoBehaviour
+{
+    public TextMeshProUGUI gameProgressText;
+    public TextMeshProUGUI bestProgressText;
+    public TextMeshProUGUI gameTimeText;
+    public TextMeshProUGUI gamePlayCountText;
+    public TextMeshProUGUI coinCountText;
+    public Transform coinTransform;
+    public GameObject videoImage;
+    public TextMeshProUGUI giftCountDown;
+    public Transform videoTransform;
+    public Transform countDownTransform;
+    public GameObject GetCoinsEffect;
+    public AudioClip sound_coins;
+
+    void Start()
+    {
+        if (gameProgressText)
+        {
+            gameProgressText.text = TheGame.Instance.CurrentGameProgress.ToString("0%");
+        }
+
+        string sceneName = SceneManager.GetActiveScene().name;
+
+        if (bestProgressText)
+        {
+            string progressKey = "GameBestProgress" + sceneName;
+            float result = GamePlayerPrefs.GetFloat(progressKey);
+            if (TheGame.Instance.CurrentGameProgress > result)
+            {
+                GamePlayerPrefs.SetFloat(progressKey, TheGame.Instance.CurrentGameProgress);
+                result = TheGame.Instance.CurrentGameProgress;
+            }
+            bestProgressText.text = result.ToString("0%");
+        }
+
+        if (gameTimeText)
+        {
+            int time = (int)TheGame.Instance.CurrentGameTimes;
+
+            TheGame.SetFormatTimeText(gameTimeText, time);
+
+            string currenctGameTimeKey = "CurrentGameTime" + sceneName;
+            GamePlayerPrefs.SetFloat(currenctGameTimeKey, TheGame.Instance.CurrentGameTimes);
+        }
+
+        if (coinCountText)
+        {
+            coinCountText.text = GamePlayerPrefs.GetInt("CoinCount", 0).ToString();
+        }
+
+        if (gamePlayCountText)
+        {
+            string gamePlayCountKey = "GamePlayCount" + sceneName;
+            int value = GamePlayerPrefs.GetInt(gamePlayCountKey, 0);
+            gamePlayCountText.text = value.ToString();
+            GamePlayerPrefs.SetInt(gamePlayCountKey, value);
+        }
+
+        if (videoImage)
+        {
+            if(!CrossPlatform.Instance.HasRewardAD())
+            {
+                videoImage.SetActive(false);
+            }
+            else
+            {
+                videoImage.SetActive(true);
+                PunchButton(videoTransform);
+            }
+        }
+
+        if (giftCountDown)
+        {
+            giftCountDown.gameObject.SetActive(true);
+
+            if (GamePlayerPrefs.GetInt("KeyGetGiftStatus", 0) == 0)
+            {
+                int time = GamePlayerPrefs.GetInt("KeyGetGiftTime", 0);
+                int currentTimess = TheGame.GetCurrentTimeSeconds();
+                if (time == 0)
+                {
+                    time = currentTimess + 1800;
+                    GamePlayerPrefs.SetInt("KeyGetGiftTime", time);
+                }
+                if(currentTimess>= time)
+                {
+                    GamePlayerPrefs.SetInt("KeyGetGiftStatus", 1);
+                    giftCountDown.text = "+30";
+                    PunchButton(countDownTransform);
+                }
+                else
+                {
+                    StartCountDown();
+                }
+            }
+            else
+            {
+                PunchButton(countDownTransform);
+                giftCountDown.text = "+30";
+            }
+        }
+    }
+
+    public void RestartCountDown()
+    {
+        GamePlayerPrefs.SetInt("KeyGetGiftStatus", 0);
+        int time = TheGame.GetCurrentTimeSeconds();
+        GamePlayerPrefs.SetInt("KeyGetGiftTime", (time+ 1800));
+        giftCountDown.gameObject.SetActive(true);
+        StartCountDown();
+        CoinFlyAnimal(30);
+        KillPunchTween(countDownTransform);
+    }
+
+    void StartCountDown()
+    {
+        InvokeRepeating("CountDown", 0.0f, 1.0f);
+    }
+
+    void CountDown()
+    {
+        int currentSeconds = TheGame.GetCurrentTimeSeconds();
+        int targetTime = GamePlayerPrefs.GetInt("KeyGetGiftTime", 0);
+        int time =targetTime - currentSeconds;
+        if (time <= 0)
+        {
+            CancelInvoke();
+            GamePlayerPrefs.SetInt("KeyGetGiftStatus", 1);
+            giftCountDown.text = "+30";
+            PunchButton(countDownTransform);
+        }
+        else
+        {
+            TheGame.SetFormatTimeText(giftCountDown, time);
+        }
+        
+    }
+
+    public void ClickWatchVideo()
+    {
+        CrossPlatform.Instance.ShowRewardAD();
+        KillPunchTween(videoTransform);
+    }
+
+    private void OnVideoWatched()
+    {
+        CoinFlyAnimal(30);
+        videoImage.SetActive(false);
+    }
+
+    private void AddCoins(int addCounts)
+    {
+        int coins = GamePlayerPrefs.GetInt("CoinCount", 0) + addCounts;
+        GamePlayerPrefs.SetInt("CoinCount", coins);
+        coinCountText.text = coins.ToString();
+    }
+
+    #region event
+    private void OnDisable()
+    {
+        CancelInvoke();
+        CrossPlatform.Instance.OnRewardVideoCompleteEvent.RemoveListener(OnVideoWatched);
+    }
+
+    private void OnEnable()
+    {
+        CrossPlatform.Instance.OnRewardVideoCompleteEvent.AddListener(OnVideoWatched);
+    }
+    #endregion
+
+    private void PunchButton(Transform target)
+    {
+        Vector3 vector = new Vector3(0, 0, 10);
+        Sequence sequence = DOTween.Sequence().SetLoops(-1).SetEase(Ease.Linear);
+        sequence.SetId(target.name);
+        sequence.Append(target.DOPunchRotation(vector, 2f, 10, 1));
+    }
+
+    private void KillPunchTween(Transform target)
+    {
+        DOTween.Kill(target.name);
+        target.DOLocalRotate(new Vector3(0, 0, 0), 0);
+    }
+
+    private void CoinFlyAnimal(int coins)
+    {
+        if (GetCoinsEffect)
+        {
+            SoundManager.Instance.PlaySound(sound_coins);
+            GetCoinsEffect.SetActive(true);
+            Vector3 workpos = this.gameObject.transform.position;
+            GetCoinsEffect.transform.position = new Vector3(workpos.x, workpos.y, workpos.z - 2.0f);
+            CoinsFlyEffect workFly = GetCoinsEffect.GetComponent<CoinsFlyEffect>();
+            workFly.OnUpdateCoinText.AddListener(OnUpdateCoinText);
+            workFly.handleAnimal(coins, coinTransform.position);
+        }
+    }
+
+    private void OnUpdateCoinText()
+    {
+        AddCoins(1);
+    }
+}
