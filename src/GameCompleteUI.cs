@@ -91,9 +91,6 @@ public class GameCompleteUI : MonoBehaviour
 
         if (videoImage)
         {
-            // Starts a looping punch even when the button is hidden; the else branch adds a second
-            // tween on the same id.
-            PunchButton(videoImage.transform);
             if (!CrossPlatform.Instance.HasRewardAD())
             {
                 videoImage.SetActive(false);
@@ -251,8 +248,8 @@ public class GameCompleteUI : MonoBehaviour
             GetCoinsEffect.transform.position = new Vector3(vector.x, vector.y, vector.z - 2);
 
             var handleEffect = GetCoinsEffect.GetComponent<CoinsFlyEffect>();
-            // A listener is added on every call, so repeated rewards add one more coin per tick
-            // each time.
+            // Removed first so that repeated rewards keep a single listener.
+            handleEffect.OnUpdateCoinText.RemoveListener(OnUpdateCoinText);
             handleEffect.OnUpdateCoinText.AddListener(OnUpdateCoinText);
             handleEffect.handleAnimal(coins, coinTransform.position);
 

@@ -71,9 +71,7 @@ public class GameLogic : MonoBehaviour
 
     private void updateTime()
     {
-        // Adds the fixed step, not the frame delta, so the clock only matches real time when frame
-        // rate equals the physics rate.
-        mTimes += Time.fixedDeltaTime;
+        mTimes += Time.deltaTime;
         // The label is refreshed only every third frame to limit string formatting.
         if (gameTimes && Time.frameCount % 3 == 0)
         {
@@ -140,9 +138,8 @@ public class GameLogic : MonoBehaviour
             seq.Append(temp.transform.DOMove(this.gameCoins.transform.position, 0.3f).SetEase(Ease.Linear));
             seq.AppendCallback(() =>
             {
-                // Each flying copy adds the full per-pickup amount, so with double coins two
-                // copies add 2 each, 4 in total.
-                this.updateCoins(coin);
+                // Each flying copy adds one coin, so double coins add 2 in total.
+                this.updateCoins(1);
                 Destroy(temp);
             });
         }

@@ -197,6 +197,7 @@ public class GameOverUI : MonoBehaviour
             Vector3 workpos = this.gameObject.transform.position;
             GetCoinsEffect.transform.position = new Vector3(workpos.x, workpos.y, workpos.z - 2.0f);
             CoinsFlyEffect workFly = GetCoinsEffect.GetComponent<CoinsFlyEffect>();
+            workFly.OnUpdateCoinText.RemoveListener(OnUpdateCoinText);
             workFly.OnUpdateCoinText.AddListener(OnUpdateCoinText);
             workFly.handleAnimal(coins, coinTransform.position);
         }

@@ -10,6 +10,7 @@ public class TouchRotate : MonoBehaviour
     public float speedTime;
 
     private Vector3 angleOnTouch;
+    private Vector3 angleOnEndTouch;
 
     private bool hasRotated = false;
 
@@ -17,9 +18,10 @@ public class TouchRotate : MonoBehaviour
 
     void Start()
     {
-        // The added angle is computed from the starting euler angles, but is then applied as a
-        // relative rotation.
-        angleOnTouch = this.transform.localEulerAngles + rotateAngels;
+        // Rest and touched angles are fixed at Start, so each tween turns to an absolute angle
+        // regardless of where a killed tween left off.
+        angleOnEndTouch = this.transform.localEulerAngles;
+        angleOnTouch = angleOnEndTouch + rotateAngels;
     }
 
     void Update()
@@ -52,9 +54,7 @@ public class TouchRotate : MonoBehaviour
             currentTweener.Kill();
             currentTweener = null;
         }
-        // With LocalAxisAdd the full angleOnTouch, including the starting angles, is added on
-        // touch.
-        currentTweener = this.transform.DOLocalRotate(angleOnTouch, speedTime, RotateMode.LocalAxisAdd);
+        currentTweener = this.transform.DOLocalRotate(angleOnTouch, speedTime);
     }
     private void rotateOnEndTouch()
     {
@@ -63,8 +63,6 @@ public class TouchRotate : MonoBehaviour
             currentTweener.Kill();
             currentTweener = null;
         }
-        // Subtracts the same amount on release; a tween killed midway leaves its partial rotation
-        // in place.
-        currentTweener = this.transform.DOLocalRotate(-1.0f * angleOnTouch, speedTime, RotateMode.LocalAxisAdd);
+        currentTweener = this.transform.DOLocalRotate(angleOnEndTouch, speedTime);
     }
 }
