@@ -96,8 +96,6 @@ namespace UnityEngine
         private readonly Dictionary<string, int> integers = new Dictionary<string, int>();
 
         public void SetInteger(string name, int value) { integers[name] = value; }
-
-        public int GetInteger(string name) { return integers.TryGetValue(name, out int value) ? value : 0; }
     }
 
     public class AudioClip : Object { }
@@ -127,7 +125,6 @@ namespace UnityEngine
         public static void SetFloat(string key, float value) { values[key] = value; }
         public static void SetString(string key, string value) { values[key] = value; }
         public static void DeleteAll() { values.Clear(); }
-        public static void Save() { }
     }
 
     public class TextAsset : Object

@@ -71,7 +71,6 @@ namespace UnityEngine
     public struct Rect
     {
         public float width;
-        public float height;
     }
 
     public static class Mathf

@@ -289,7 +289,7 @@ namespace UnityEngine
         public Vector2 offsetMax;
         public Vector2 sizeDelta;
 
-        public Rect rect { get { return new Rect { width = sizeDelta.x, height = sizeDelta.y }; } }
+        public Rect rect { get { return new Rect { width = sizeDelta.x }; } }
     }
 
     public class Behaviour : Component

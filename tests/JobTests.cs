@@ -193,7 +193,7 @@ public class JobTests : GameTest
         StartLevel(0);
         Coins = 60;
         DieAtGate(true);
-        Assert.Equal(2, Hero.GetComponent<Animator>().GetInteger(PlayerAnimationHelper.StateName));
+        Assert.Equal(new Vector3(-90, 90, 0), Hero.localEulerAngles);
         Assert.True(Active("Canvas/ContinueDialog/CoinButton"));
         Click("GameLogic", "ContinuePlayByCoin");
         Wait(0.2f);
@@ -265,9 +265,14 @@ public class JobTests : GameTest
         Put(20);
         Click("GameLogic", "PauseGame");
         Assert.True(Active("Canvas/PauseDialog"));
+        Transform windmill = Program.Find("Objects/Windmill").transform;
+        Vector3 angles = windmill.localEulerAngles;
+        int cars = Program.Find("CarLane").transform.childCount;
         Touch(true);
-        Wait(1);
+        Wait(2.5f);
         Assert.Equal(20, Hero.position.x);
+        Assert.Equal(angles, windmill.localEulerAngles);
+        Assert.Equal(cars, Program.Find("CarLane").transform.childCount);
         Click("GameLogic", "ResumeGame");
         Wait(0.5f);
         Assert.True(Hero.position.x > 20);
