@@ -21,7 +21,7 @@ public static class Program
         UnityEngine.Random.InitState(1);
         Scenes.Register();
         SceneManager.LoadScene("GameMainScene");
-        Host.Step();
+        Wait(0.05f);
         string line;
         while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
         {
