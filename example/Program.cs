@@ -78,8 +78,9 @@ public static class Program
     public static void Drag(string path, float fromX, float toX)
     {
         var data = new PointerEventData { pressPosition = new Vector2(fromX, 0), position = new Vector2(toX, 0) };
-        Find(path).GetComponents<IBeginDragHandler>().ToList().ForEach(h => h.OnBeginDrag(data));
-        Find(path).GetComponents<IEndDragHandler>().ToList().ForEach(h => h.OnEndDrag(data));
+        GameObject go = Find(path);
+        go.GetComponents<IBeginDragHandler>().ToList().ForEach(h => h.OnBeginDrag(data));
+        go.GetComponents<IEndDragHandler>().ToList().ForEach(h => h.OnEndDrag(data));
     }
 
     private static void Run(string[] words)
