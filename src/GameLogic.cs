@@ -58,6 +58,7 @@ public class GameLogic : MonoBehaviour
     {
         mPlayer = null;
         Resources.UnloadUnusedAssets();
+        CrossPlatform.Instance.OnRewardVideoCompleteEvent.RemoveListener(OnVideoWatched);
     }
 
     private void Update()
@@ -405,6 +406,7 @@ public class GameLogic : MonoBehaviour
     public void ContinuePlayByVideo()
     {
         SoundManager.Instance.PlayClickSound();
+        CrossPlatform.Instance.OnRewardVideoCompleteEvent.RemoveListener(OnVideoWatched);
         CrossPlatform.Instance.OnRewardVideoCompleteEvent.AddListener(OnVideoWatched);
         CrossPlatform.Instance.ShowRewardAD();
     }
