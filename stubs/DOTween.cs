@@ -239,10 +239,9 @@ namespace DG.Tweening
 
         private static Tweener Axis(Transform target, int axis, float end, float duration)
         {
-            return DOTween.Add(new Tweener(target, duration,
-                () => target.localPosition,
+            return To(target, duration, () => target.localPosition,
                 v => { Vector3 p = target.localPosition; if (axis == 0) p.x = v.x; else if (axis == 1) p.y = v.y; else p.z = v.z; target.localPosition = p; },
-                (from, t) => from + (new Vector3(end, end, end) - from) * t));
+                new Vector3(end, end, end));
         }
 
         public static Tweener DOMove(this Transform target, Vector3 endValue, float duration)
@@ -252,9 +251,8 @@ namespace DG.Tweening
 
         public static Tweener DOMoveY(this Transform target, float endValue, float duration)
         {
-            return DOTween.Add(new Tweener(target, duration, () => target.position,
-                v => target.position = new Vector3(target.position.x, v.y, target.position.z),
-                (from, t) => new Vector3(0, from.y + (endValue - from.y) * t, 0)));
+            return To(target, duration, () => target.position,
+                v => target.position = new Vector3(target.position.x, v.y, target.position.z), new Vector3(0, endValue, 0));
         }
 
         public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
