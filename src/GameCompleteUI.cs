@@ -34,30 +34,30 @@ public class GameCompleteUI : MonoBehaviour
         {
             string levelName = TheGame.Instance.GetLevelNameByNum(TheGame.Instance.CurrentLevelNum + 1);
             GamePlayerPrefs.SetInt(levelName, 1);
-            GamePlayerPrefs.SetInt("GameCurrentLevelNum", TheGame.Instance.CurrentLevelNum + 1);
+            GamePlayerPrefs.SetInt(GameData.KeyCurrentLevelNum, TheGame.Instance.CurrentLevelNum + 1);
         }
         //过关或胜利后的进度保存（进度清空为0，不同场景的key不一样哦）
         string sceneName = SceneManager.GetActiveScene().name;
 
 
-        string keyProgress = "GameBestProgress" + sceneName;
+        string keyProgress = GameData.KeyBestProgress + sceneName;
         // Best progress is marked full and the save point reset, both keyed by scene name so each
         // level keeps its own.
         GamePlayerPrefs.SetFloat(keyProgress, 1);
-        string lastSavePoint = "LastSavePoint" + sceneName;
+        string lastSavePoint = GameData.KeyLastSavePoint + sceneName;
         GamePlayerPrefs.SetFloat(lastSavePoint, 0);
         if (gameTimeText)
         {
             int time = (int)TheGame.Instance.CurrentGameTimes;
             TheGame.SetFormatTimeText(gameTimeText, time);
             //结束游戏时间计时器
-            string keyChangeGameTime = "CurrentGameTime" + sceneName;
+            string keyChangeGameTime = GameData.KeyCurrentGameTime + sceneName;
             // Resets the saved running time only when the time label exists.
             GamePlayerPrefs.SetFloat(keyChangeGameTime, 0);
         }
         if (gameBestTimeText)
         {
-            string Timekey = "GameBestCompleteTime" + sceneName;
+            string Timekey = GameData.KeyBestCompleteTime + sceneName;
             int time = GamePlayerPrefs.GetInt(Timekey, 0);
             // A stored 0 means no best yet; any run time beats it.
             if (time == 0 || TheGame.Instance.CurrentGameTimes < time)
@@ -77,12 +77,12 @@ public class GameCompleteUI : MonoBehaviour
         if (coinCountText)
         {
 
-            coinCountText.text = GamePlayerPrefs.GetInt("CoinCount", 0).ToString();
+            coinCountText.text = GamePlayerPrefs.GetInt(GameData.KeyCoinCount, 0).ToString();
         }
 
         if (gamePlayCountText)
         {
-            string key = "GamePlayCount" + sceneName;
+            string key = GameData.KeyPlayCount + sceneName;
             int playCounts = GamePlayerPrefs.GetInt(key, 0);
             gamePlayCountText.text = playCounts.ToString();
             // The play count is shown and then reset for the next attempt.
@@ -107,10 +107,10 @@ public class GameCompleteUI : MonoBehaviour
             giftCountDown.gameObject.SetActive(true);
             // Gift status 1 means the gift is ready; 0 means waiting for KeyGetGiftTime, stored in
             // seconds.
-            int getGiftStatus = GamePlayerPrefs.GetInt("KeyGetGiftStatus", 0);
+            int getGiftStatus = GamePlayerPrefs.GetInt(GameData.KeyGetGiftStatus, 0);
             if (getGiftStatus == 0)
             {
-                int lastTimeGetGift = GamePlayerPrefs.GetInt("KeyGetGiftTime", 0);
+                int lastTimeGetGift = GamePlayerPrefs.GetInt(GameData.KeyGetGiftTime, 0);
                 int currentTime = TheGame.GetCurrentTimeSeconds();
                 // A zero stored time means no timer has started, so the first one ends 1800
                 // seconds, thirty minutes, from now.
@@ -118,11 +118,11 @@ public class GameCompleteUI : MonoBehaviour
                 {
                     //和现在时间相距30分钟
                     lastTimeGetGift = currentTime + 1800;
-                    GamePlayerPrefs.SetInt("KeyGetGiftTime", lastTimeGetGift);
+                    GamePlayerPrefs.SetInt(GameData.KeyGetGiftTime, lastTimeGetGift);
                 }
                 if (currentTime >= lastTimeGetGift)
                 {
-                    GamePlayerPrefs.SetInt("KeyGetGiftStatus", 1);
+                    GamePlayerPrefs.SetInt(GameData.KeyGetGiftStatus, 1);
                     giftCountDown.text = "+30";
 
                 }
@@ -146,10 +146,10 @@ public class GameCompleteUI : MonoBehaviour
     /// </summary>
     public void RestartCountDown()
     {
-        GamePlayerPrefs.SetInt("KeyGetGiftStatus", 0);
+        GamePlayerPrefs.SetInt(GameData.KeyGetGiftStatus, 0);
         //和现在时间相距30分钟
         int currentTime = TheGame.GetCurrentTimeSeconds();
-        GamePlayerPrefs.SetInt("KeyGetGiftTime", currentTime + 1800);
+        GamePlayerPrefs.SetInt(GameData.KeyGetGiftTime, currentTime + 1800);
         giftCountDown.gameObject.SetActive(true);
         StartCountDown();
         CoinFlyAnimal(30);
@@ -165,13 +165,13 @@ public class GameCompleteUI : MonoBehaviour
     private void CountDown()
     {
         int currentTime = TheGame.GetCurrentTimeSeconds();
-        int lastTimeGetGift = GamePlayerPrefs.GetInt("KeyGetGiftTime", 0);
+        int lastTimeGetGift = GamePlayerPrefs.GetInt(GameData.KeyGetGiftTime, 0);
         // Seconds left until the gift, e.g. due at 5000 and now 4880 shows 120 seconds.
         int diffSeconds = lastTimeGetGift - currentTime;
         if (diffSeconds <= 0)
         {
             CancelInvoke();
-            GamePlayerPrefs.SetInt("KeyGetGiftStatus", 1);
+            GamePlayerPrefs.SetInt(GameData.KeyGetGiftStatus, 1);
             giftCountDown.text = "+30";
         }
         else
@@ -201,9 +201,9 @@ public class GameCompleteUI : MonoBehaviour
     /// </summary>
     private void AddCoins(int addCounts)
     {
-        var coins = GamePlayerPrefs.GetInt("CoinCount", 0);
+        var coins = GamePlayerPrefs.GetInt(GameData.KeyCoinCount, 0);
         coins += addCounts;
-        GamePlayerPrefs.SetInt("CoinCount", coins);
+        GamePlayerPrefs.SetInt(GameData.KeyCoinCount, coins);
         coinCountText.text = coins.ToString();
     }
 

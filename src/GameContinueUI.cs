@@ -15,7 +15,7 @@ public class GameContinueUI : MonoBehaviour
     {
         if (coinImage && videoImage)
         {
-            int coinCounts = GamePlayerPrefs.GetInt("CoinCount", 0);
+            int coinCounts = GamePlayerPrefs.GetInt(GameData.KeyCoinCount, 0);
 
             // Default tip position is for both options shown; it moves lower when only one remains
             // centred.
@@ -39,7 +39,7 @@ public class GameContinueUI : MonoBehaviour
             }
 
             // The tip is hidden once a continue has already been used.
-            if (GamePlayerPrefs.GetInt("KeyHasContinueGame", 0) != 0)
+            if (GamePlayerPrefs.GetInt(GameData.KeyHasContinueGame, 0) != 0)
             {
                 continueTip.SetActive(false);
             }

@@ -45,7 +45,7 @@ public class GameHeroSelectUI : MonoBehaviour
 
     private void ScrollHeroView()
     {
-        int heroNum = GamePlayerPrefs.GetInt("GameCurrentHeroNum", 0);
+        int heroNum = GamePlayerPrefs.GetInt(GameData.KeyCurrentHeroNum, 0);
         mScrollRect = GameObject.Find("Canvas/HeroSelectDialog/ScrollView").transform.GetComponent<ScrollRect>();
         // Each of six heroes takes an equal share of the content width.
         float width = mScrollRect.content.rect.width / 6.0f;
@@ -98,7 +98,7 @@ public class GameHeroSelectUI : MonoBehaviour
     public void GetHeroByCoin(int heroNumber)
     {
         SoundManager.Instance.PlayClickSound();
-        if (GamePlayerPrefs.GetInt("CoinCount", 0) >= 100)
+        if (GamePlayerPrefs.GetInt(GameData.KeyCoinCount, 0) >= 100)
         {
             // Unlocks before deducting, and UpdateCoinCount removes exactly 100, matching the
             // check.
@@ -114,8 +114,8 @@ public class GameHeroSelectUI : MonoBehaviour
 
     private void UpdateCoinCount()
     {
-        int coins = GamePlayerPrefs.GetInt("CoinCount", 0) - 100;
-        GamePlayerPrefs.SetInt("CoinCount", coins);
+        int coins = GamePlayerPrefs.GetInt(GameData.KeyCoinCount, 0) - 100;
+        GamePlayerPrefs.SetInt(GameData.KeyCoinCount, coins);
         UpdateCoinText();
     }
 
@@ -123,20 +123,20 @@ public class GameHeroSelectUI : MonoBehaviour
     {
         if (CoinText)
         {
-            CoinText.text = GamePlayerPrefs.GetInt("CoinCount", 0).ToString();
+            CoinText.text = GamePlayerPrefs.GetInt(GameData.KeyCoinCount, 0).ToString();
         }
     }
 
     private void UnLockHero(int heroNumber)
     {
-        string heroStatusKey = "GameHeroData" + heroNumber;
+        string heroStatusKey = GameData.KeyHeroData + heroNumber;
         GamePlayerPrefs.SetInt(heroStatusKey, 1);
         UpdateHero(heroNumber);
     }
 
     private void UpdateHero(int heroNumber)
     {
-        string heroStatusKey = "GameHeroData" + heroNumber;
+        string heroStatusKey = GameData.KeyHeroData + heroNumber;
         int heroStatus = GamePlayerPrefs.GetInt(heroStatusKey, 0);
         Transform playBtn = HeroItems[heroNumber].transform.Find("PlayButton");
         Transform lockBtn = HeroItems[heroNumber].transform.Find("LockButton");
@@ -164,7 +164,7 @@ public class GameHeroSelectUI : MonoBehaviour
         Transform selectedBorder = HeroItems[heroNumber].transform.Find("SelectedBorder");
         if (selectedBorder)
         {
-            if (GamePlayerPrefs.GetInt("GameCurrentHeroNum", 0) == heroNumber)
+            if (GamePlayerPrefs.GetInt(GameData.KeyCurrentHeroNum, 0) == heroNumber)
             {
                 selectedBorder.gameObject.SetActive(true);
             }
@@ -178,7 +178,7 @@ public class GameHeroSelectUI : MonoBehaviour
     public void OnSelectHeroToPlay(int heroNumber)
     {
         SoundManager.Instance.PlayClickSound();
-        GamePlayerPrefs.SetInt("GameCurrentHeroNum", heroNumber);
+        GamePlayerPrefs.SetInt(GameData.KeyCurrentHeroNum, heroNumber);
         // The choice is saved before the level select scene loads so that scene can read it.
         TheGame.Instance.LoadSceneAsync("GameLevelSelectScene");
     }

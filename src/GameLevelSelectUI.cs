@@ -60,10 +60,10 @@ public class GameLevelSelectUI : MonoBehaviour
     {
         SoundManager.Instance.PlayClickSound();
         mSceneName = TheGame.Instance.GetLevelNameByNum(sceneNum);
-        TheGame.Instance.CurrentSavePoint = GamePlayerPrefs.GetFloat("LastSavePoint" + mSceneName);
-        TheGame.Instance.CurrentGameTimes = GamePlayerPrefs.GetFloat("CurrentGameTime" + mSceneName);
+        TheGame.Instance.CurrentSavePoint = GamePlayerPrefs.GetFloat(GameData.KeyLastSavePoint + mSceneName);
+        TheGame.Instance.CurrentGameTimes = GamePlayerPrefs.GetFloat(GameData.KeyCurrentGameTime + mSceneName);
         TheGame.Instance.CurrentLevelNum = sceneNum;
-        GamePlayerPrefs.SetInt("GameCurrentLevelNum", TheGame.Instance.CurrentLevelNum);
+        GamePlayerPrefs.SetInt(GameData.KeyCurrentLevelNum, TheGame.Instance.CurrentLevelNum);
         Invoke("ReLoadThisScene", 0.05f);
         SoundManager.Instance.ChangeMusic(MusicType.MusicGame);
     }
@@ -95,7 +95,7 @@ public class GameLevelSelectUI : MonoBehaviour
     public void UnLockByCoin(int sceneNum)
     {
         SoundManager.Instance.PlayClickSound();
-        if (GamePlayerPrefs.GetInt("CoinCount",0) >= 100)
+        if (GamePlayerPrefs.GetInt(GameData.KeyCoinCount,0) >= 100)
         {
             UpdateCoinCount();
             UnLockLevel(sceneNum);
@@ -113,8 +113,8 @@ public class GameLevelSelectUI : MonoBehaviour
 
     private void UpdateCoinCount()
     {
-        int CoinCount = GamePlayerPrefs.GetInt("CoinCount", 0) - 100;
-        GamePlayerPrefs.SetInt("CoinCount", CoinCount);
+        int CoinCount = GamePlayerPrefs.GetInt(GameData.KeyCoinCount, 0) - 100;
+        GamePlayerPrefs.SetInt(GameData.KeyCoinCount, CoinCount);
         UpdateCoinText();
     }
 
@@ -122,7 +122,7 @@ public class GameLevelSelectUI : MonoBehaviour
     {
         if (CoinText)
         {
-            CoinText.text = GamePlayerPrefs.GetInt("CoinCount", 0).ToString();
+            CoinText.text = GamePlayerPrefs.GetInt(GameData.KeyCoinCount, 0).ToString();
         }
     }
 
@@ -134,7 +134,7 @@ public class GameLevelSelectUI : MonoBehaviour
         {
             go = mProgessText[key];
             text = go.GetComponent<TextMeshProUGUI>();
-            string progressKey = "GameBestProgress" + key;
+            string progressKey = GameData.KeyBestProgress + key;
             var result = GamePlayerPrefs.GetFloat(progressKey);
             text.text = result.ToString("0%");
         }

@@ -18,7 +18,7 @@ public class GameLoading : MonoBehaviour
     }
     IEnumerator LoadScene()
     {
-        string scenename = GamePlayerPrefs.GetString("KeyLoadingSceneName");
+        string scenename = GamePlayerPrefs.GetString(GameData.KeyLoadingSceneName);
 
         mAsyncOperation = SceneManager.LoadSceneAsync(scenename);
         // While activation is held, Unity stops progress at 0.9, so the loop below must exit below

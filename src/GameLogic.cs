@@ -33,7 +33,7 @@ public class GameLogic : MonoBehaviour
 
         TheGame.Instance.CurrentStatus = TheGame.GameStatus.GamePlaying;
 
-        string heroName = TheGame.Instance.gameHeroNames[GamePlayerPrefs.GetInt("GameCurrentHeroNum")];
+        string heroName = TheGame.Instance.gameHeroNames[GamePlayerPrefs.GetInt(GameData.KeyCurrentHeroNum)];
         mPlayer = Instantiate( Resources.Load(heroName) ) as GameObject;
         mPlayer.transform.SetParent(transform.parent);
         var controller = mPlayer.GetComponent<CharacterController>();
@@ -103,8 +103,8 @@ public class GameLogic : MonoBehaviour
         {
             // A zero argument just reads the saved total and shows it; every non-zero call
             // persists the new total at once.
-            int temp = GamePlayerPrefs.GetInt("CoinCount", 0) + coin;
-            GamePlayerPrefs.SetInt("CoinCount", temp);
+            int temp = GamePlayerPrefs.GetInt(GameData.KeyCoinCount, 0) + coin;
+            GamePlayerPrefs.SetInt(GameData.KeyCoinCount, temp);
             gameCoins.text = temp.ToString();
         }
     }
@@ -117,7 +117,7 @@ public class GameLogic : MonoBehaviour
         obj.tag = "Untagged";
 
         int coin = 1;
-        if (GamePlayerPrefs.GetInt("HasBuyDoubleCoins") == 1)
+        if (GamePlayerPrefs.GetInt(GameData.HasBuyDoubleCoins) == 1)
         {
             coin = 2;
         }
@@ -221,7 +221,7 @@ public class GameLogic : MonoBehaviour
             string sceneName = SceneManager.GetActiveScene().name;
             // No checkpoint beyond the one already continued from: a plain game over, with no
             // continue offer; during the guide nothing is shown.
-            if (TheGame.Instance.CurrentSavePoint <= GamePlayerPrefs.GetFloat("LastSavePoint" + sceneName))
+            if (TheGame.Instance.CurrentSavePoint <= GamePlayerPrefs.GetFloat(GameData.KeyLastSavePoint + sceneName))
             {
                 if (TheGame.Instance.IsGuideComplete())
                 {
@@ -235,7 +235,7 @@ public class GameLogic : MonoBehaviour
 
                 // A continue is offered only if it can be paid with 50 coins or a rewarded video
                 // is available.
-                if (GamePlayerPrefs.GetInt( "CoinCount", 0 ) >= 50 ||
+                if (GamePlayerPrefs.GetInt( GameData.KeyCoinCount, 0 ) >= 50 ||
                     CrossPlatform.Instance.HasRewardAD())
                 {
                     this.Invoke( "ShowGameContinueDialog", 2.0f );
@@ -251,7 +251,7 @@ public class GameLogic : MonoBehaviour
     private void AddPlayCount()
     {
         string sceneName = SceneManager.GetActiveScene().name;
-        string playCountName = "GamePlayCount" + sceneName;
+        string playCountName = GameData.KeyPlayCount + sceneName;
         int temp = GamePlayerPrefs.GetInt(playCountName) + 1;
         GamePlayerPrefs.SetInt(playCountName, temp);
     }
@@ -273,7 +273,7 @@ public class GameLogic : MonoBehaviour
 
         TheGame.Instance.ShowBannerAd( true );
 
-        int keyCount = GamePlayerPrefs.GetInt("KeyShowOverScreenAd", 0);
+        int keyCount = GamePlayerPrefs.GetInt(GameData.KeyShowOverScreenAd, 0);
         if (keyCount != 0)
         {
             // Counts game-over screens: the first never shows anything; after that every 6th shows
@@ -288,7 +288,7 @@ public class GameLogic : MonoBehaviour
                 showRateDialog();
             }
         }
-        GamePlayerPrefs.SetInt("KeyShowOverScreenAd", keyCount + 1);
+        GamePlayerPrefs.SetInt(GameData.KeyShowOverScreenAd, keyCount + 1);
     }
 
     public void ShowGameCompleteDialog()
@@ -316,8 +316,8 @@ public class GameLogic : MonoBehaviour
         string sceneName = SceneManager.GetActiveScene().name;
         // Restart resumes from the stored save point and time of this scene, not from the
         // checkpoint reached this run.
-        TheGame.Instance.CurrentSavePoint = GamePlayerPrefs.GetFloat("LastSavePoint" + sceneName);
-        TheGame.Instance.CurrentGameTimes = GamePlayerPrefs.GetFloat("CurrentGameTime" + sceneName);
+        TheGame.Instance.CurrentSavePoint = GamePlayerPrefs.GetFloat(GameData.KeyLastSavePoint + sceneName);
+        TheGame.Instance.CurrentGameTimes = GamePlayerPrefs.GetFloat(GameData.KeyCurrentGameTime + sceneName);
         // The short delay lets the click sound start before the scene is reloaded.
         Invoke("ReLoadThisScene", 0.05f);
     }
@@ -335,7 +335,7 @@ public class GameLogic : MonoBehaviour
         string sceneName = SceneManager.GetActiveScene().name;
         // Storing the current save point makes it the new limit, so a later death at or before it
         // cannot be continued again.
-        GamePlayerPrefs.SetFloat("LastSavePoint" + sceneName, TheGame.Instance.CurrentSavePoint);
+        GamePlayerPrefs.SetFloat(GameData.KeyLastSavePoint + sceneName, TheGame.Instance.CurrentSavePoint);
         Invoke("ReLoadThisScene", 0.05f);
     }
 
@@ -362,16 +362,16 @@ public class GameLogic : MonoBehaviour
         
         TheGame.Instance.ShowBannerAd( true );
 
-        int nextCount = GamePlayerPrefs.GetInt("KeyShowPauseScreenAd", 0);
+        int nextCount = GamePlayerPrefs.GetInt(GameData.KeyShowPauseScreenAd, 0);
         // Every fifth pause shows an interstitial, then the counter starts over.
         if (nextCount >= 4)
         {
-            GamePlayerPrefs.SetInt("KeyShowPauseScreenAd", 0);
+            GamePlayerPrefs.SetInt(GameData.KeyShowPauseScreenAd, 0);
             TheGame.Instance.ShowScreenAd();
         }
         else
         {
-            GamePlayerPrefs.SetInt("KeyShowPauseScreenAd", nextCount + 1);
+            GamePlayerPrefs.SetInt(GameData.KeyShowPauseScreenAd, nextCount + 1);
         }
     }
 
@@ -393,12 +393,12 @@ public class GameLogic : MonoBehaviour
     public void ContinuePlayByCoin()
     {
         SoundManager.Instance.PlayClickSound();
-        int gameCoins = GamePlayerPrefs.GetInt( "CoinCount", 0 );
+        int gameCoins = GamePlayerPrefs.GetInt( GameData.KeyCoinCount, 0 );
 
         if (gameCoins >= 50)
         {
-            GamePlayerPrefs.SetInt( "CoinCount", gameCoins - 50 );
-            GamePlayerPrefs.SetInt( "KeyHasContinueGame", 1 );
+            GamePlayerPrefs.SetInt( GameData.KeyCoinCount, gameCoins - 50 );
+            GamePlayerPrefs.SetInt( GameData.KeyHasContinueGame, 1 );
             ContinueGame();
         }
     }
@@ -415,14 +415,14 @@ public class GameLogic : MonoBehaviour
     {
         // Removed on first call so repeated videos do not stack listeners.
         CrossPlatform.Instance.OnRewardVideoCompleteEvent.RemoveListener(OnVideoWatched);
-        GamePlayerPrefs.SetInt("KeyHasContinueGame", 1);
+        GamePlayerPrefs.SetInt(GameData.KeyHasContinueGame, 1);
         ContinueGame();
     }
 
     public void Rate()
     {
         SoundManager.Instance.PlayClickSound();
-        GamePlayerPrefs.SetInt("KeyHasRateApp", 1);
+        GamePlayerPrefs.SetInt(GameData.KeyHasRateApp, 1);
         CrossPlatform.Instance.RateGame("YOUR_APP_ID");
     }
 
@@ -441,7 +441,7 @@ public class GameLogic : MonoBehaviour
     public void GetCoinByFree( GameObject target )
     {
         SoundManager.Instance.PlayClickSound();
-        if (GamePlayerPrefs.GetInt( "KeyGetGiftStatus", 0 ) == 1 && target && target.activeSelf)
+        if (GamePlayerPrefs.GetInt( GameData.KeyGetGiftStatus, 0 ) == 1 && target && target.activeSelf)
         {
             SoundManager.Instance.PlaySound( sound_coins );
             target.SendMessage( "RestartCountDown" );
@@ -459,7 +459,7 @@ public class GameLogic : MonoBehaviour
 
     private void showRateDialog()
     {
-        if (GamePlayerPrefs.GetInt("KeyHasRateApp", 0) == 0)
+        if (GamePlayerPrefs.GetInt(GameData.KeyHasRateApp, 0) == 0)
         {
             gameRateDialog.SetActive( true );
         }

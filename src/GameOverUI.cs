@@ -29,7 +29,7 @@ public class GameOverUI : MonoBehaviour
 
         if (bestProgressText)
         {
-            string progressKey = "GameBestProgress" + sceneName;
+            string progressKey = GameData.KeyBestProgress + sceneName;
             float result = GamePlayerPrefs.GetFloat(progressKey);
             if (TheGame.Instance.CurrentGameProgress > result)
             {
@@ -45,18 +45,18 @@ public class GameOverUI : MonoBehaviour
 
             TheGame.SetFormatTimeText(gameTimeText, time);
 
-            string currenctGameTimeKey = "CurrentGameTime" + sceneName;
+            string currenctGameTimeKey = GameData.KeyCurrentGameTime + sceneName;
             GamePlayerPrefs.SetFloat(currenctGameTimeKey, TheGame.Instance.CurrentGameTimes);
         }
 
         if (coinCountText)
         {
-            coinCountText.text = GamePlayerPrefs.GetInt("CoinCount", 0).ToString();
+            coinCountText.text = GamePlayerPrefs.GetInt(GameData.KeyCoinCount, 0).ToString();
         }
 
         if (gamePlayCountText)
         {
-            string gamePlayCountKey = "GamePlayCount" + sceneName;
+            string gamePlayCountKey = GameData.KeyPlayCount + sceneName;
             int value = GamePlayerPrefs.GetInt(gamePlayCountKey, 0);
             gamePlayCountText.text = value.ToString();
             GamePlayerPrefs.SetInt(gamePlayCountKey, value);
@@ -79,18 +79,18 @@ public class GameOverUI : MonoBehaviour
         {
             giftCountDown.gameObject.SetActive(true);
 
-            if (GamePlayerPrefs.GetInt("KeyGetGiftStatus", 0) == 0)
+            if (GamePlayerPrefs.GetInt(GameData.KeyGetGiftStatus, 0) == 0)
             {
-                int time = GamePlayerPrefs.GetInt("KeyGetGiftTime", 0);
+                int time = GamePlayerPrefs.GetInt(GameData.KeyGetGiftTime, 0);
                 int currentTimess = TheGame.GetCurrentTimeSeconds();
                 if (time == 0)
                 {
                     time = currentTimess + 1800;
-                    GamePlayerPrefs.SetInt("KeyGetGiftTime", time);
+                    GamePlayerPrefs.SetInt(GameData.KeyGetGiftTime, time);
                 }
                 if(currentTimess>= time)
                 {
-                    GamePlayerPrefs.SetInt("KeyGetGiftStatus", 1);
+                    GamePlayerPrefs.SetInt(GameData.KeyGetGiftStatus, 1);
                     giftCountDown.text = "+30";
                     PunchButton(countDownTransform);
                 }
@@ -109,9 +109,9 @@ public class GameOverUI : MonoBehaviour
 
     public void RestartCountDown()
     {
-        GamePlayerPrefs.SetInt("KeyGetGiftStatus", 0);
+        GamePlayerPrefs.SetInt(GameData.KeyGetGiftStatus, 0);
         int time = TheGame.GetCurrentTimeSeconds();
-        GamePlayerPrefs.SetInt("KeyGetGiftTime", (time+ 1800));
+        GamePlayerPrefs.SetInt(GameData.KeyGetGiftTime, (time+ 1800));
         giftCountDown.gameObject.SetActive(true);
         StartCountDown();
         CoinFlyAnimal(30);
@@ -126,12 +126,12 @@ public class GameOverUI : MonoBehaviour
     void CountDown()
     {
         int currentSeconds = TheGame.GetCurrentTimeSeconds();
-        int targetTime = GamePlayerPrefs.GetInt("KeyGetGiftTime", 0);
+        int targetTime = GamePlayerPrefs.GetInt(GameData.KeyGetGiftTime, 0);
         int time =targetTime - currentSeconds;
         if (time <= 0)
         {
             CancelInvoke();
-            GamePlayerPrefs.SetInt("KeyGetGiftStatus", 1);
+            GamePlayerPrefs.SetInt(GameData.KeyGetGiftStatus, 1);
             giftCountDown.text = "+30";
             PunchButton(countDownTransform);
         }
@@ -156,8 +156,8 @@ public class GameOverUI : MonoBehaviour
 
     private void AddCoins(int addCounts)
     {
-        int coins = GamePlayerPrefs.GetInt("CoinCount", 0) + addCounts;
-        GamePlayerPrefs.SetInt("CoinCount", coins);
+        int coins = GamePlayerPrefs.GetInt(GameData.KeyCoinCount, 0) + addCounts;
+        GamePlayerPrefs.SetInt(GameData.KeyCoinCount, coins);
         coinCountText.text = coins.ToString();
     }
 

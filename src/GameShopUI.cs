@@ -98,39 +98,39 @@ public class GameShopUI : MonoBehaviour
             {
                 if ("com.example.game.doublecoin".Equals(content[0]))
                 {
-                    GamePlayerPrefs.SetInt("HasBuyRemoveAds", 1);
-                    GamePlayerPrefs.SetInt("HasBuyDoubleCoins", 1);
+                    GamePlayerPrefs.SetInt(GameData.HasBuyRemoveAds, 1);
+                    GamePlayerPrefs.SetInt(GameData.HasBuyDoubleCoins, 1);
                     TheGame.Instance.HideBannerAd();
                     TheGame.Instance.ShowAlertDialog("LocalBuyOk", "OK");
                 }
                 else if ("com.example.game.coinpack1".Equals(content[0]))
                 {
                     int coins = 200;
-                    if (GamePlayerPrefs.GetInt("KeyFirstBuy200Coins", 0) == 0)
+                    if (GamePlayerPrefs.GetInt(GameData.KeyFirstBuy200Coins, 0) == 0)
                     {
                         coins = 350;
                     }
-                    GamePlayerPrefs.SetInt("KeyFirstBuy200Coins", 1);
+                    GamePlayerPrefs.SetInt(GameData.KeyFirstBuy200Coins, 1);
                     AddCoins(coins);
                 }
                 else if ("com.example.game.coinpack2".Equals(content[0]))
                 {
                     int coins = 500;
-                    if (GamePlayerPrefs.GetInt("KeyFirstBuy500Coins", 0) == 0)
+                    if (GamePlayerPrefs.GetInt(GameData.KeyFirstBuy500Coins, 0) == 0)
                     {
                         coins = 800;
                     }
-                    GamePlayerPrefs.SetInt("KeyFirstBuy500Coins", 1);
+                    GamePlayerPrefs.SetInt(GameData.KeyFirstBuy500Coins, 1);
                     AddCoins(coins);
                 }
                 else if ("com.example.game.coinpack4".Equals(content[0]))
                 {
                     int coins = 1100;
-                    if (GamePlayerPrefs.GetInt("KeyFirstBuy1100Coins", 0) == 0)
+                    if (GamePlayerPrefs.GetInt(GameData.KeyFirstBuy1100Coins, 0) == 0)
                     {
                         coins = 1700;
                     }
-                    GamePlayerPrefs.SetInt("KeyFirstBuy1100Coins", 1);
+                    GamePlayerPrefs.SetInt(GameData.KeyFirstBuy1100Coins, 1);
                     AddCoins(coins);
                 }
             }
@@ -145,8 +145,8 @@ public class GameShopUI : MonoBehaviour
     {
         if ("com.example.game.doublecoin".Equals(msg))
         {
-            GamePlayerPrefs.SetInt("HasBuyRemoveAds", 1);
-            GamePlayerPrefs.SetInt("HasBuyDoubleCoins", 1);
+            GamePlayerPrefs.SetInt(GameData.HasBuyRemoveAds, 1);
+            GamePlayerPrefs.SetInt(GameData.HasBuyDoubleCoins, 1);
             TheGame.Instance.ShowAlertDialog("LocalBuyOk", "OK");
             TheGame.Instance.HideBannerAd();
         }
@@ -188,8 +188,8 @@ public class GameShopUI : MonoBehaviour
     private void AddCoins(int addCounts)
     {
         SoundManager.Instance.PlaySound(sound_coins);
-        int coins = GamePlayerPrefs.GetInt("CoinCount", 0) + addCounts;
-        GamePlayerPrefs.SetInt("CoinCount", coins);
+        int coins = GamePlayerPrefs.GetInt(GameData.KeyCoinCount, 0) + addCounts;
+        GamePlayerPrefs.SetInt(GameData.KeyCoinCount, coins);
         string msg = LeanLocalization.GetTranslation("GetCoinTip").Text;
         string ok = LeanLocalization.GetTranslation("OK").Text;
         CrossPlatform.Instance.ShowAlertDialog(string.Format(msg,addCounts), ok);
@@ -222,7 +222,7 @@ public class GameShopUI : MonoBehaviour
     {
         if (CoinText)
         {
-            CoinText.text = GamePlayerPrefs.GetInt("CoinCount", 0).ToString();
+            CoinText.text = GamePlayerPrefs.GetInt(GameData.KeyCoinCount, 0).ToString();
         }
     }
 }
