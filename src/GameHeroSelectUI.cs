@@ -75,7 +75,7 @@ public class GameHeroSelectUI : MonoBehaviour
         }
         else
         {
-            TheGame.Instance.ShowAlertDialog("NoVideo", "OK");
+            TheGame.Instance.ShowAlertDialog(GameLocalName.LocalNoVideo, GameLocalName.LocalOK);
         }
     }
 
@@ -180,7 +180,7 @@ public class GameHeroSelectUI : MonoBehaviour
         SoundManager.Instance.PlayClickSound();
         GamePlayerPrefs.SetInt(GameData.KeyCurrentHeroNum, heroNumber);
         // The choice is saved before the level select scene loads so that scene can read it.
-        TheGame.Instance.LoadSceneAsync("GameLevelSelectScene");
+        TheGame.Instance.LoadSceneAsync(GameSceneName.GameLevelSelectScene);
     }
 
     public void OnBuyCoin()

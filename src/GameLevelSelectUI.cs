@@ -82,7 +82,7 @@ public class GameLevelSelectUI : MonoBehaviour
             CrossPlatform.Instance.ShowRewardAD();
         }else
         {
-            TheGame.Instance.ShowAlertDialog("NoVideo", "OK");
+            TheGame.Instance.ShowAlertDialog(GameLocalName.LocalNoVideo, GameLocalName.LocalOK);
         }
     }
 
@@ -108,7 +108,7 @@ public class GameLevelSelectUI : MonoBehaviour
     public void OnBack()
     {
         SoundManager.Instance.PlayClickSound();
-        TheGame.Instance.LoadSceneAsync("GameMainScene");
+        TheGame.Instance.LoadSceneAsync(GameSceneName.GameMainScene);
     }
 
     private void UpdateCoinCount()

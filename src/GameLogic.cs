@@ -49,7 +49,7 @@ public class GameLogic : MonoBehaviour
         mTimes = TheGame.Instance.CurrentGameTimes;
         // Progress is measured as player x divided by the end point's x, so this assumes the level
         // starts near x = 0 and the scene has exactly one object tagged "EndPoint".
-        mLevelLenght = GameObject.FindWithTag("EndPoint").transform.position.x;
+        mLevelLenght = GameObject.FindWithTag(GameTags.EndPoint).transform.position.x;
 
         TheGame.Instance.HideBannerAd();
     }
@@ -114,7 +114,7 @@ public class GameLogic : MonoBehaviour
     {
         // Untagging first stops a second contact in the same frame from collecting this coin
         // again.
-        obj.tag = "Untagged";
+        obj.tag = GameTags.Untagged;
 
         int coin = 1;
         if (GamePlayerPrefs.GetInt(GameData.HasBuyDoubleCoins) == 1)
@@ -131,7 +131,7 @@ public class GameLogic : MonoBehaviour
 
             tranTemp.position = new Vector3(position.x, position.y + 1.0f, position.z);
             tranTemp.localScale = Vector3.zero;
-            tranTemp.tag        = "Untagged";
+            tranTemp.tag        = GameTags.Untagged;
             var seq = DOTween.Sequence();
             // The first copy appears instantly and the second grows over 0.1 s, so doubled coins
             // reach the counter one after another.
@@ -151,21 +151,21 @@ public class GameLogic : MonoBehaviour
 
     private void checkGameState(GameObject obj)
     {
-        if (obj.CompareTag("Stuff"))
+        if (obj.CompareTag(GameTags.Stuff))
         {
             SoundManager.Instance.PlaySound(sound_hero_died);
             GameHandle();
         }
-        else if (obj.CompareTag("Coin") && obj.activeSelf)
+        else if (obj.CompareTag(GameTags.Coin) && obj.activeSelf)
         {
             SoundManager.Instance.PlaySound(sound_coin);
             collectCoinEffect(obj);
         }
-        else if (obj.CompareTag("SavePoint"))
+        else if (obj.CompareTag(GameTags.SavePoint))
         {
             TheGame.Instance.CurrentSavePoint = obj.transform.position.x;
         }
-        else if (obj.CompareTag("EndPoint"))
+        else if (obj.CompareTag(GameTags.EndPoint))
         {
             mPlayer.SendMessage(PlayerController.Msg_Finished_Game);
             this.Invoke( "ShowGameCompleteDialog", 2.0f );
@@ -348,7 +348,7 @@ public class GameLogic : MonoBehaviour
     public void BackSceneSelectLayer()
     {
         SoundManager.Instance.PlayClickSound();
-        TheGame.Instance.LoadSceneAsync("GameLevelSelectScene");
+        TheGame.Instance.LoadSceneAsync(GameSceneName.GameLevelSelectScene);
         SoundManager.Instance.ChangeMusic(MusicType.MusicStart);
     }
 

@@ -37,7 +37,7 @@ public class GameShopUI : MonoBehaviour
             }
         } else
         {
-            TheGame.Instance.ShowAlertDialog("NoNetworkConnection", "OK");
+            TheGame.Instance.ShowAlertDialog(GameLocalName.LocalNoNetwork, GameLocalName.LocalOK);
         }
     }
 
@@ -56,7 +56,7 @@ public class GameShopUI : MonoBehaviour
             CrossPlatform.Instance.ShowRewardAD();
         } else
         {
-            TheGame.Instance.ShowAlertDialog("NoVideo", "OK");
+            TheGame.Instance.ShowAlertDialog(GameLocalName.LocalNoVideo, GameLocalName.LocalOK);
         }
     }
 
@@ -101,7 +101,7 @@ public class GameShopUI : MonoBehaviour
                     GamePlayerPrefs.SetInt(GameData.HasBuyRemoveAds, 1);
                     GamePlayerPrefs.SetInt(GameData.HasBuyDoubleCoins, 1);
                     TheGame.Instance.HideBannerAd();
-                    TheGame.Instance.ShowAlertDialog("LocalBuyOk", "OK");
+                    TheGame.Instance.ShowAlertDialog(GameLocalName.LocalBuyOk, GameLocalName.LocalOK);
                 }
                 else if ("com.example.game.coinpack1".Equals(content[0]))
                 {
@@ -136,7 +136,7 @@ public class GameShopUI : MonoBehaviour
             }
             else
             {
-                TheGame.Instance.ShowAlertDialog("BuyFail", "OK");
+                TheGame.Instance.ShowAlertDialog(GameLocalName.LocalBuyFail, GameLocalName.LocalOK);
             }
         }
     }
@@ -147,7 +147,7 @@ public class GameShopUI : MonoBehaviour
         {
             GamePlayerPrefs.SetInt(GameData.HasBuyRemoveAds, 1);
             GamePlayerPrefs.SetInt(GameData.HasBuyDoubleCoins, 1);
-            TheGame.Instance.ShowAlertDialog("LocalBuyOk", "OK");
+            TheGame.Instance.ShowAlertDialog(GameLocalName.LocalBuyOk, GameLocalName.LocalOK);
             TheGame.Instance.HideBannerAd();
         }
     }
@@ -190,8 +190,8 @@ public class GameShopUI : MonoBehaviour
         SoundManager.Instance.PlaySound(sound_coins);
         int coins = GamePlayerPrefs.GetInt(GameData.KeyCoinCount, 0) + addCounts;
         GamePlayerPrefs.SetInt(GameData.KeyCoinCount, coins);
-        string msg = LeanLocalization.GetTranslation("GetCoinTip").Text;
-        string ok = LeanLocalization.GetTranslation("OK").Text;
+        string msg = LeanLocalization.GetTranslation(GameLocalName.LocalGetCoinTip).Text;
+        string ok = LeanLocalization.GetTranslation(GameLocalName.LocalOK).Text;
         CrossPlatform.Instance.ShowAlertDialog(string.Format(msg,addCounts), ok);
         UpdateCoinText();
     }

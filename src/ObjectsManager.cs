@@ -12,7 +12,7 @@ public class ObjectsManager : MonoBehaviour {
     
     void Awake()
     {
-        playerTransform = GameObject.FindGameObjectWithTag("Player").transform;
+        playerTransform = GameObject.FindGameObjectWithTag(GameTags.Player).transform;
 
         int childCount = transform.childCount;
         GameObject tempChildObj = null;
