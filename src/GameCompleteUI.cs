@@ -33,7 +33,7 @@ public class GameCompleteUI : MonoBehaviour
         if (TheGame.Instance.CurrentLevelNum + 1 < 8)
         {
             string levelName = TheGame.Instance.GetLevelNameByNum(TheGame.Instance.CurrentLevelNum + 1);
-            GamePlayerPrefs.SetInt(levelName, 1);
+            GamePlayerPrefs.SetInt(levelName, GameData.GameLevelUnLock);
             GamePlayerPrefs.SetInt(GameData.KeyCurrentLevelNum, TheGame.Instance.CurrentLevelNum + 1);
         }
         //过关或胜利后的进度保存（进度清空为0，不同场景的key不一样哦）
@@ -108,7 +108,7 @@ public class GameCompleteUI : MonoBehaviour
             // Gift status 1 means the gift is ready; 0 means waiting for KeyGetGiftTime, stored in
             // seconds.
             int getGiftStatus = GamePlayerPrefs.GetInt(GameData.KeyGetGiftStatus, 0);
-            if (getGiftStatus == 0)
+            if (getGiftStatus == GameData.GiftNoReady)
             {
                 int lastTimeGetGift = GamePlayerPrefs.GetInt(GameData.KeyGetGiftTime, 0);
                 int currentTime = TheGame.GetCurrentTimeSeconds();
@@ -117,12 +117,12 @@ public class GameCompleteUI : MonoBehaviour
                 if (lastTimeGetGift == 0)
                 {
                     //和现在时间相距30分钟
-                    lastTimeGetGift = currentTime + 1800;
+                    lastTimeGetGift = currentTime + GameData.GiftReadyTime;
                     GamePlayerPrefs.SetInt(GameData.KeyGetGiftTime, lastTimeGetGift);
                 }
                 if (currentTime >= lastTimeGetGift)
                 {
-                    GamePlayerPrefs.SetInt(GameData.KeyGetGiftStatus, 1);
+                    GamePlayerPrefs.SetInt(GameData.KeyGetGiftStatus, GameData.GiftReady);
                     giftCountDown.text = "+30";
 
                 }
@@ -146,13 +146,13 @@ public class GameCompleteUI : MonoBehaviour
     /// </summary>
     public void RestartCountDown()
     {
-        GamePlayerPrefs.SetInt(GameData.KeyGetGiftStatus, 0);
+        GamePlayerPrefs.SetInt(GameData.KeyGetGiftStatus, GameData.GiftNoReady);
         //和现在时间相距30分钟
         int currentTime = TheGame.GetCurrentTimeSeconds();
-        GamePlayerPrefs.SetInt(GameData.KeyGetGiftTime, currentTime + 1800);
+        GamePlayerPrefs.SetInt(GameData.KeyGetGiftTime, currentTime + GameData.GiftReadyTime);
         giftCountDown.gameObject.SetActive(true);
         StartCountDown();
-        CoinFlyAnimal(30);
+        CoinFlyAnimal(GameData.GiftGetCoins);
     }
 
     private void StartCountDown()
@@ -171,7 +171,7 @@ public class GameCompleteUI : MonoBehaviour
         if (diffSeconds <= 0)
         {
             CancelInvoke();
-            GamePlayerPrefs.SetInt(GameData.KeyGetGiftStatus, 1);
+            GamePlayerPrefs.SetInt(GameData.KeyGetGiftStatus, GameData.GiftReady);
             giftCountDown.text = "+30";
         }
         else
@@ -191,7 +191,7 @@ public class GameCompleteUI : MonoBehaviour
     /// </summary>
     private void OnVideoWatched()
     {
-        CoinFlyAnimal(30);
+        CoinFlyAnimal(GameData.VideoGetCoins);
         videoImage.SetActive(false);
     }
 

@@ -23,14 +23,14 @@ public class GameContinueUI : MonoBehaviour
 
             // With an ad and under 50 coins only the video is offered; with no ad and enough coins
             // only coins; otherwise both stay.
-            if (CrossPlatform.Instance.HasRewardAD() && coinCounts < 50)
+            if (CrossPlatform.Instance.HasRewardAD() && coinCounts < GameData.ContinuePlayCoins)
             {
                 coinImage.SetActive(false);
                 videoImage.transform.localPosition = Vector3.zero;
 
                 continueTip.transform.localPosition = new Vector3(-41, 144, 0);
             }
-            else if (!CrossPlatform.Instance.HasRewardAD() && coinCounts >= 50)
+            else if (!CrossPlatform.Instance.HasRewardAD() && coinCounts >= GameData.ContinuePlayCoins)
             {
                 videoImage.SetActive(false);
                 coinImage.transform.localPosition = Vector3.zero;

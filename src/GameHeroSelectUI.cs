@@ -15,7 +15,7 @@ public class GameHeroSelectUI : MonoBehaviour
     public TextMeshProUGUI CoinText;
     private int mWaitUnlockNum = 0;
     private ScrollRect mScrollRect;
-    private GameObject[] HeroItems = new GameObject[6];
+    private GameObject[] HeroItems = new GameObject[GameData.HeroCount];
     // Use this for initialization
     void Start()
     {
@@ -25,7 +25,7 @@ public class GameHeroSelectUI : MonoBehaviour
 
     private void UpdataHeros()
     {
-        for (int i = 0; i < 6; i++)
+        for (int i = 0; i < GameData.HeroCount; i++)
         {
             // Items are found by scene path, so renaming the hierarchy leaves slots null and they
             // are skipped.
@@ -48,7 +48,7 @@ public class GameHeroSelectUI : MonoBehaviour
         int heroNum = GamePlayerPrefs.GetInt(GameData.KeyCurrentHeroNum, 0);
         mScrollRect = GameObject.Find("Canvas/HeroSelectDialog/ScrollView").transform.GetComponent<ScrollRect>();
         // Each of six heroes takes an equal share of the content width.
-        float width = mScrollRect.content.rect.width / 6.0f;
+        float width = mScrollRect.content.rect.width / GameData.HeroCount;
         //1080/2*2208/1080
         float widthPosition = 1104.0f - (width / 2 + heroNum * width);
         
@@ -98,7 +98,7 @@ public class GameHeroSelectUI : MonoBehaviour
     public void GetHeroByCoin(int heroNumber)
     {
         SoundManager.Instance.PlayClickSound();
-        if (GamePlayerPrefs.GetInt(GameData.KeyCoinCount, 0) >= 100)
+        if (GamePlayerPrefs.GetInt(GameData.KeyCoinCount, 0) >= GameData.UnLockHeroCoins)
         {
             // Unlocks before deducting, and UpdateCoinCount removes exactly 100, matching the
             // check.
@@ -114,7 +114,7 @@ public class GameHeroSelectUI : MonoBehaviour
 
     private void UpdateCoinCount()
     {
-        int coins = GamePlayerPrefs.GetInt(GameData.KeyCoinCount, 0) - 100;
+        int coins = GamePlayerPrefs.GetInt(GameData.KeyCoinCount, 0) - GameData.UnLockHeroCoins;
         GamePlayerPrefs.SetInt(GameData.KeyCoinCount, coins);
         UpdateCoinText();
     }
@@ -130,7 +130,7 @@ public class GameHeroSelectUI : MonoBehaviour
     private void UnLockHero(int heroNumber)
     {
         string heroStatusKey = GameData.KeyHeroData + heroNumber;
-        GamePlayerPrefs.SetInt(heroStatusKey, 1);
+        GamePlayerPrefs.SetInt(heroStatusKey, GameData.GameHeroUnLock);
         UpdateHero(heroNumber);
     }
 
@@ -142,7 +142,7 @@ public class GameHeroSelectUI : MonoBehaviour
         Transform lockBtn = HeroItems[heroNumber].transform.Find("LockButton");
         if (playBtn && lockBtn)
         {
-            if (heroStatus == 1)
+            if (heroStatus == GameData.GameHeroUnLock)
             {
                 Image image = HeroItems[heroNumber].GetComponent<Image>();
                 image.color = new Color(1, 1, 1, 1);

@@ -21,12 +21,12 @@ public class GameLevelSelectUI : MonoBehaviour
 
     public void UpdateLevelLock()
     {
-        for (int i = 0; i < 2; i++)
+        for (int i = 0; i < GameData.ChapterCount; i++)
         {
             GameObject chapter1 = GameObject.Find(string.Format("Canvas/ChapterScrollView/Viewport/Content/Chapter{0}", (i + 1)));
             if (chapter1)
             {
-                for (int j = 0; j < 4; j++)
+                for (int j = 0; j < GameData.ChapterPerLevelCount; j++)
                 {
                     Transform level = chapter1.transform.Find(string.Format("Level{0}", j));
                     if (level)
@@ -40,7 +40,7 @@ public class GameLevelSelectUI : MonoBehaviour
                         if (mask)
                         {
                             text.gameObject.SetActive(false);
-                            if (GamePlayerPrefs.GetInt(TheGame.Instance.GameLevelNames[i,j], 0) == 1)
+                            if (GamePlayerPrefs.GetInt(TheGame.Instance.GameLevelNames[i,j], 0) == GameData.GameLevelUnLock)
                             {
                                 Destroy(mask.gameObject);
                                 text.gameObject.SetActive(true);
@@ -95,7 +95,7 @@ public class GameLevelSelectUI : MonoBehaviour
     public void UnLockByCoin(int sceneNum)
     {
         SoundManager.Instance.PlayClickSound();
-        if (GamePlayerPrefs.GetInt(GameData.KeyCoinCount,0) >= 100)
+        if (GamePlayerPrefs.GetInt(GameData.KeyCoinCount,0) >= GameData.UnLockLevelCoins)
         {
             UpdateCoinCount();
             UnLockLevel(sceneNum);
@@ -113,7 +113,7 @@ public class GameLevelSelectUI : MonoBehaviour
 
     private void UpdateCoinCount()
     {
-        int CoinCount = GamePlayerPrefs.GetInt(GameData.KeyCoinCount, 0) - 100;
+        int CoinCount = GamePlayerPrefs.GetInt(GameData.KeyCoinCount, 0) - GameData.UnLockLevelCoins;
         GamePlayerPrefs.SetInt(GameData.KeyCoinCount, CoinCount);
         UpdateCoinText();
     }
@@ -143,7 +143,7 @@ public class GameLevelSelectUI : MonoBehaviour
     private void UnLockLevel(int sceneNum)
     {
         var levelName = TheGame.Instance.GetLevelNameByNum(sceneNum);
-        GamePlayerPrefs.SetInt(levelName, 1);
+        GamePlayerPrefs.SetInt(levelName, GameData.GameLevelUnLock);
         var go = mLevelItems[levelName];
         if (go)
         {

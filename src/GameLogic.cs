@@ -235,7 +235,7 @@ public class GameLogic : MonoBehaviour
 
                 // A continue is offered only if it can be paid with 50 coins or a rewarded video
                 // is available.
-                if (GamePlayerPrefs.GetInt( GameData.KeyCoinCount, 0 ) >= 50 ||
+                if (GamePlayerPrefs.GetInt( GameData.KeyCoinCount, 0 ) >= GameData.ContinuePlayCoins ||
                     CrossPlatform.Instance.HasRewardAD())
                 {
                     this.Invoke( "ShowGameContinueDialog", 2.0f );
@@ -395,9 +395,9 @@ public class GameLogic : MonoBehaviour
         SoundManager.Instance.PlayClickSound();
         int gameCoins = GamePlayerPrefs.GetInt( GameData.KeyCoinCount, 0 );
 
-        if (gameCoins >= 50)
+        if (gameCoins >= GameData.ContinuePlayCoins)
         {
-            GamePlayerPrefs.SetInt( GameData.KeyCoinCount, gameCoins - 50 );
+            GamePlayerPrefs.SetInt( GameData.KeyCoinCount, gameCoins - GameData.ContinuePlayCoins );
             GamePlayerPrefs.SetInt( GameData.KeyHasContinueGame, 1 );
             ContinueGame();
         }
@@ -441,7 +441,7 @@ public class GameLogic : MonoBehaviour
     public void GetCoinByFree( GameObject target )
     {
         SoundManager.Instance.PlayClickSound();
-        if (GamePlayerPrefs.GetInt( GameData.KeyGetGiftStatus, 0 ) == 1 && target && target.activeSelf)
+        if (GamePlayerPrefs.GetInt( GameData.KeyGetGiftStatus, 0 ) == GameData.GiftReady && target && target.activeSelf)
         {
             SoundManager.Instance.PlaySound( sound_coins );
             target.SendMessage( "RestartCountDown" );

@@ -79,18 +79,18 @@ public class GameOverUI : MonoBehaviour
         {
             giftCountDown.gameObject.SetActive(true);
 
-            if (GamePlayerPrefs.GetInt(GameData.KeyGetGiftStatus, 0) == 0)
+            if (GamePlayerPrefs.GetInt(GameData.KeyGetGiftStatus, 0) == GameData.GiftNoReady)
             {
                 int time = GamePlayerPrefs.GetInt(GameData.KeyGetGiftTime, 0);
                 int currentTimess = TheGame.GetCurrentTimeSeconds();
                 if (time == 0)
                 {
-                    time = currentTimess + 1800;
+                    time = currentTimess + GameData.GiftReadyTime;
                     GamePlayerPrefs.SetInt(GameData.KeyGetGiftTime, time);
                 }
                 if(currentTimess>= time)
                 {
-                    GamePlayerPrefs.SetInt(GameData.KeyGetGiftStatus, 1);
+                    GamePlayerPrefs.SetInt(GameData.KeyGetGiftStatus, GameData.GiftReady);
                     giftCountDown.text = "+30";
                     PunchButton(countDownTransform);
                 }
@@ -109,12 +109,12 @@ public class GameOverUI : MonoBehaviour
 
     public void RestartCountDown()
     {
-        GamePlayerPrefs.SetInt(GameData.KeyGetGiftStatus, 0);
+        GamePlayerPrefs.SetInt(GameData.KeyGetGiftStatus, GameData.GiftNoReady);
         int time = TheGame.GetCurrentTimeSeconds();
-        GamePlayerPrefs.SetInt(GameData.KeyGetGiftTime, (time+ 1800));
+        GamePlayerPrefs.SetInt(GameData.KeyGetGiftTime, (time+ GameData.GiftReadyTime));
         giftCountDown.gameObject.SetActive(true);
         StartCountDown();
-        CoinFlyAnimal(30);
+        CoinFlyAnimal(GameData.GiftGetCoins);
         KillPunchTween(countDownTransform);
     }
 
@@ -131,7 +131,7 @@ public class GameOverUI : MonoBehaviour
         if (time <= 0)
         {
             CancelInvoke();
-            GamePlayerPrefs.SetInt(GameData.KeyGetGiftStatus, 1);
+            GamePlayerPrefs.SetInt(GameData.KeyGetGiftStatus, GameData.GiftReady);
             giftCountDown.text = "+30";
             PunchButton(countDownTransform);
         }
@@ -150,7 +150,7 @@ public class GameOverUI : MonoBehaviour
 
     private void OnVideoWatched()
     {
-        CoinFlyAnimal(30);
+        CoinFlyAnimal(GameData.VideoGetCoins);
         videoImage.SetActive(false);
     }
 

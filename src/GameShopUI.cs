@@ -181,7 +181,7 @@ public class GameShopUI : MonoBehaviour
 
     private void OnVideoWatched()
     {
-        AddCoins(30);
+        AddCoins(GameData.VideoGetCoins);
     }
     #endregion
 

@@ -41,7 +41,7 @@ public class ScrollLevelSelectScene : MonoBehaviour, IBeginDragHandler, IEndDrag
             indicatorToggle[i] = GameObject.Find(string.Format("Canvas/ChapterScrollView/Indicator/Toggle_{0}", i)).GetComponent<Toggle>();
         }
 
-        currentIndex = GamePlayerPrefs.GetInt(GameData.KeyCurrentLevelNum, 0) / 4;
+        currentIndex = GamePlayerPrefs.GetInt(GameData.KeyCurrentLevelNum, 0) / GameData.ChapterPerLevelCount;
         scrollRect.horizontalNormalizedPosition = targetHorizontalPosition = pageArray[currentIndex];
 
         SwitchIndicatorToggle();
