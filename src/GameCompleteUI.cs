@@ -69,8 +69,7 @@ public class GameCompleteUI : MonoBehaviour
                 //Score首先得从完成了的时间里挑
                 TheGame.Instance.PostScore(time);
             }
-            int gameBestTime = time;
-            TheGame.SetFormatTimeText(gameBestTimeText, gameBestTime);
+            TheGame.SetFormatTimeText(gameBestTimeText, time);
 
         }
 
@@ -243,9 +242,9 @@ public class GameCompleteUI : MonoBehaviour
         {
             SoundManager.Instance.PlaySound(sound_coins);
             GetCoinsEffect.SetActive(true);
-            Vector3 vector = base.gameObject.transform.position;
+            Vector3 position = this.gameObject.transform.position;
             // Two units toward the camera along Z so the effect draws in front of the screen.
-            GetCoinsEffect.transform.position = new Vector3(vector.x, vector.y, vector.z - 2);
+            GetCoinsEffect.transform.position = new Vector3(position.x, position.y, position.z - 2);
 
             var handleEffect = GetCoinsEffect.GetComponent<CoinsFlyEffect>();
             // Removed first so that repeated rewards keep a single listener.

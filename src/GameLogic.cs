@@ -103,9 +103,9 @@ public class GameLogic : MonoBehaviour
         {
             // A zero argument just reads the saved total and shows it; every non-zero call
             // persists the new total at once.
-            int temp = GamePlayerPrefs.GetInt(GameData.KeyCoinCount, 0) + coin;
-            GamePlayerPrefs.SetInt(GameData.KeyCoinCount, temp);
-            gameCoins.text = temp.ToString();
+            int coins = GamePlayerPrefs.GetInt(GameData.KeyCoinCount, 0) + coin;
+            GamePlayerPrefs.SetInt(GameData.KeyCoinCount, coins);
+            gameCoins.text = coins.ToString();
         }
     }
 
@@ -125,23 +125,23 @@ public class GameLogic : MonoBehaviour
         Vector3 position = obj.transform.position;
         for (int i = 0; i < coin; i++)
         {
-            GameObject temp = Instantiate(obj) as GameObject;
-            Transform  tranTemp = temp.transform;
-            tranTemp.SetParent( obj.transform.parent );
+            GameObject coinCopy = Instantiate(obj);
+            Transform  copyTransform = coinCopy.transform;
+            copyTransform.SetParent( obj.transform.parent );
 
-            tranTemp.position = new Vector3(position.x, position.y + 1.0f, position.z);
-            tranTemp.localScale = Vector3.zero;
-            tranTemp.tag        = GameTags.Untagged;
+            copyTransform.position = new Vector3(position.x, position.y + 1.0f, position.z);
+            copyTransform.localScale = Vector3.zero;
+            copyTransform.tag        = GameTags.Untagged;
             var seq = DOTween.Sequence();
             // The first copy appears instantly and the second grows over 0.1 s, so doubled coins
             // reach the counter one after another.
-            seq.Append(temp.transform.DOScale(Vector3.one, i * 0.1f));
-            seq.Append(temp.transform.DOMove(this.gameCoins.transform.position, 0.3f).SetEase(Ease.Linear));
+            seq.Append(coinCopy.transform.DOScale(Vector3.one, i * 0.1f));
+            seq.Append(coinCopy.transform.DOMove(this.gameCoins.transform.position, 0.3f).SetEase(Ease.Linear));
             seq.AppendCallback(() =>
             {
                 // Each flying copy adds one coin, so double coins add 2 in total.
                 this.updateCoins(1);
-                Destroy(temp);
+                Destroy(coinCopy);
             });
         }
         // Deactivated before Destroy because Destroy only takes effect at the end of the frame.
@@ -252,8 +252,8 @@ public class GameLogic : MonoBehaviour
     {
         string sceneName = SceneManager.GetActiveScene().name;
         string playCountName = GameData.KeyPlayCount + sceneName;
-        int temp = GamePlayerPrefs.GetInt(playCountName) + 1;
-        GamePlayerPrefs.SetInt(playCountName, temp);
+        int playCount = GamePlayerPrefs.GetInt(playCountName) + 1;
+        GamePlayerPrefs.SetInt(playCountName, playCount);
     }
 
 

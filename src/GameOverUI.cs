@@ -194,12 +194,12 @@ public class GameOverUI : MonoBehaviour
         {
             SoundManager.Instance.PlaySound(sound_coins);
             GetCoinsEffect.SetActive(true);
-            Vector3 workpos = this.gameObject.transform.position;
-            GetCoinsEffect.transform.position = new Vector3(workpos.x, workpos.y, workpos.z - 2.0f);
-            CoinsFlyEffect workFly = GetCoinsEffect.GetComponent<CoinsFlyEffect>();
-            workFly.OnUpdateCoinText.RemoveListener(OnUpdateCoinText);
-            workFly.OnUpdateCoinText.AddListener(OnUpdateCoinText);
-            workFly.handleAnimal(coins, coinTransform.position);
+            Vector3 position = this.gameObject.transform.position;
+            GetCoinsEffect.transform.position = new Vector3(position.x, position.y, position.z - 2.0f);
+            CoinsFlyEffect flyEffect = GetCoinsEffect.GetComponent<CoinsFlyEffect>();
+            flyEffect.OnUpdateCoinText.RemoveListener(OnUpdateCoinText);
+            flyEffect.OnUpdateCoinText.AddListener(OnUpdateCoinText);
+            flyEffect.handleAnimal(coins, coinTransform.position);
         }
     }
 

@@ -12,28 +12,28 @@ public class InitGlobalObject : MonoBehaviour
 
         // The name lookup finds the copy kept from an earlier scene, so each service exists only
         // once across scene loads.
-        GameObject temp = GameObject.Find(LeanLocalizationPrefab.name);
-        if (temp == null)
+        GameObject localization = GameObject.Find(LeanLocalizationPrefab.name);
+        if (localization == null)
         {
-            temp = Instantiate(LeanLocalizationPrefab, Vector3.zero, Quaternion.identity) as GameObject;
-            temp.name = LeanLocalizationPrefab.name;
-            DontDestroyOnLoad(temp);
+            localization = Instantiate(LeanLocalizationPrefab, Vector3.zero, Quaternion.identity);
+            localization.name = LeanLocalizationPrefab.name;
+            DontDestroyOnLoad(localization);
         }
 
-        GameObject temp1 = GameObject.Find(soundManagerPrefab.name);
-        if (temp1 == null)
+        GameObject soundManager = GameObject.Find(soundManagerPrefab.name);
+        if (soundManager == null)
         {
-            temp1 = Instantiate(soundManagerPrefab, Vector3.zero, Quaternion.identity) as GameObject;
-            temp1.name = soundManagerPrefab.name;
-            DontDestroyOnLoad(temp1);
+            soundManager = Instantiate(soundManagerPrefab, Vector3.zero, Quaternion.identity);
+            soundManager.name = soundManagerPrefab.name;
+            DontDestroyOnLoad(soundManager);
         }
 
-        GameObject temp2 = GameObject.Find(CrossPlatformPrefab.name);
-        if (temp2 == null)
+        GameObject crossPlatform = GameObject.Find(CrossPlatformPrefab.name);
+        if (crossPlatform == null)
         {
-            temp2 = Instantiate(CrossPlatformPrefab, Vector3.zero, Quaternion.identity) as GameObject;
-            temp2.name = CrossPlatformPrefab.name;
-            DontDestroyOnLoad(temp2);
+            crossPlatform = Instantiate(CrossPlatformPrefab, Vector3.zero, Quaternion.identity);
+            crossPlatform.name = CrossPlatformPrefab.name;
+            DontDestroyOnLoad(crossPlatform);
         }
     }
 

@@ -33,7 +33,7 @@ public class ObjectsSpawn : MonoBehaviour
             index = Random.Range(0, carPrefabs.Length);
             // Pre-filled cars start further along Z but still tween a full carMoveDistance, so
             // they run past the end and are destroyed there.
-            Vector3 pos = Vector3.zero + new Vector3(0, 0, firstMarginInstanceLength * i);
+            Vector3 pos = new Vector3(0, 0, firstMarginInstanceLength * i);
             CreateOneObject(index, pos, Quaternion.identity);
         }
     }
