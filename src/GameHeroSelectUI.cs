@@ -53,8 +53,8 @@ public class GameHeroSelectUI : MonoBehaviour
         float widthPosition = 1104.0f - (width / 2 + heroNum * width);
         
         //百分比位置
-        float heightRate =Screen.width*1.0f/2208;
-        mScrollRect.content.position = new Vector3(widthPosition* heightRate, mScrollRect.content.position.y, 0);
+        float ratio =Screen.width*1.0f/2208;
+        mScrollRect.content.position = new Vector3(widthPosition* ratio, mScrollRect.content.position.y, 0);
     }
 
     public void OnBack()

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
 
@@ -6,8 +7,8 @@ public class GameLevelSelectUI : MonoBehaviour
 
     public GameObject CoinNoEnoughDialog;
     public TextMeshProUGUI CoinText;
-    private System.Collections.Generic.Dictionary<string, GameObject> mLevelItems = new System.Collections.Generic.Dictionary<string, GameObject>();
-    private System.Collections.Generic.Dictionary<string, GameObject> mProgessText = new System.Collections.Generic.Dictionary<string, GameObject>();
+    private Dictionary<string, GameObject> mLevelItems = new Dictionary<string, GameObject>();
+    private Dictionary<string, GameObject> mProgessText = new Dictionary<string, GameObject>();
     private int mWaitUnlockNum;
     private string mSceneName;
     private void Start()
@@ -23,12 +24,12 @@ public class GameLevelSelectUI : MonoBehaviour
     {
         for (int i = 0; i < GameData.ChapterCount; i++)
         {
-            GameObject chapter1 = GameObject.Find(string.Format("Canvas/ChapterScrollView/Viewport/Content/Chapter{0}", (i + 1)));
-            if (chapter1)
+            GameObject chapter = GameObject.Find(string.Format("Canvas/ChapterScrollView/Viewport/Content/Chapter{0}", (i + 1)));
+            if (chapter)
             {
                 for (int j = 0; j < GameData.ChapterPerLevelCount; j++)
                 {
-                    Transform level = chapter1.transform.Find(string.Format("Level{0}", j));
+                    Transform level = chapter.transform.Find(string.Format("Level{0}", j));
                     if (level)
                     {
                         Transform text = level.Find("ProgessText");

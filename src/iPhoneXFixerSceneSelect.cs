@@ -16,18 +16,18 @@ public class iPhoneXFixerSceneSelect : MonoBehaviour
             var canvasScaler = this.GetComponent<CanvasScaler>();
             canvasScaler.matchWidthOrHeight = 1;
 
-            var newpos = contentPanel.sizeDelta;
+            var newSize = contentPanel.sizeDelta;
             // Widens the scroll content and pulls the paging buttons 176 units in from each edge
             // on extra-wide screens.
-            newpos.x = 8064.0f;
-            contentPanel.sizeDelta = newpos;
+            newSize.x = 8064.0f;
+            contentPanel.sizeDelta = newSize;
 
-            var new2pos = preButton.anchoredPosition;
-            new2pos.x = 176.0f;
-            preButton.anchoredPosition = new2pos;
-            new2pos = nextButton.anchoredPosition;
-            new2pos.x = -176.0f;
-            nextButton.anchoredPosition = new2pos;
+            var newpos = preButton.anchoredPosition;
+            newpos.x = 176.0f;
+            preButton.anchoredPosition = newpos;
+            newpos = nextButton.anchoredPosition;
+            newpos.x = -176.0f;
+            nextButton.anchoredPosition = newpos;
         }
     }
 }
