@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The rules that the jobs rest on, and the five mends of the faults issue.
+/// The rules that the jobs rest on.
 /// </summary>
 public class RuleTests : GameTest
 {
@@ -184,7 +184,7 @@ public class RuleTests : GameTest
     }
 
     [Fact]
-    public void MendedTimeRunsAtTheFrameRate()
+    public void TimeRunsAtTheFrameRate()
     {
         StartLevel(0);
         Click("GameLogic", "ShowGameOverDialog");
@@ -195,7 +195,7 @@ public class RuleTests : GameTest
     }
 
     [Fact]
-    public void MendedDoubleCoinsGiveTwoACoin()
+    public void DoubleCoinsGiveTwoACoin()
     {
         PlayerPrefs.SetInt("HasBuyDoubleCoins", 1);
         StartLevel(0);
@@ -205,7 +205,7 @@ public class RuleTests : GameTest
     }
 
     [Fact]
-    public void MendedCompleteScreenPunchesOnlyAShownVideoButtonOnce()
+    public void CompleteScreenPunchesOnlyAShownVideoButtonOnce()
     {
         foreach (bool network in new[] { false, true })
         {
@@ -225,7 +225,7 @@ public class RuleTests : GameTest
     }
 
     [Fact]
-    public void MendedCompleteScreenCountsEachRewardCoinOnce()
+    public void CompleteScreenCountsEachRewardCoinOnce()
     {
         PlayerPrefs.SetInt("KeyGetGiftStatus", 1);
         StartLevel(0);
@@ -239,7 +239,7 @@ public class RuleTests : GameTest
     }
 
     [Fact]
-    public void MendedLeverTurnsBetweenFixedAngles()
+    public void LeverTurnsBetweenFixedAngles()
     {
         StartLevel(0, false);
         Transform lever = Program.Find("Objects/Lever").transform;
