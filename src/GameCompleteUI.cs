@@ -33,7 +33,7 @@ public class GameCompleteUI : MonoBehaviour
         if (TheGame.Instance.CurrentLevelNum + 1 < 8)
         {
             string levelName = TheGame.Instance.GetLevelNameByNum(TheGame.Instance.CurrentLevelNum + 1);
-            GamePlayerPrefs.SetInt(levelName, GameData.GameLevelUnLock);
+            GamePlayerPrefs.SetInt(levelName, 1);
             GamePlayerPrefs.SetInt(GameData.KeyCurrentLevelNum, TheGame.Instance.CurrentLevelNum + 1);
         }
         //过关或胜利后的进度保存（进度清空为0，不同场景的key不一样哦）

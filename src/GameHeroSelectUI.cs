@@ -98,7 +98,7 @@ public class GameHeroSelectUI : MonoBehaviour
     public void GetHeroByCoin(int heroNumber)
     {
         SoundManager.Instance.PlayClickSound();
-        if (GamePlayerPrefs.GetInt(GameData.KeyCoinCount, 0) >= GameData.UnLockHeroCoins)
+        if (GamePlayerPrefs.GetInt("CoinCount", 0) >= 100)
         {
             // Unlocks before deducting, and UpdateCoinCount removes exactly 100, matching the
             // check.
@@ -114,8 +114,8 @@ public class GameHeroSelectUI : MonoBehaviour
 
     private void UpdateCoinCount()
     {
-        int coins = GamePlayerPrefs.GetInt(GameData.KeyCoinCount, 0) - GameData.UnLockHeroCoins;
-        GamePlayerPrefs.SetInt(GameData.KeyCoinCount, coins);
+        int coins = GamePlayerPrefs.GetInt("CoinCount", 0) - 100;
+        GamePlayerPrefs.SetInt("CoinCount", coins);
         UpdateCoinText();
     }
 
@@ -129,20 +129,20 @@ public class GameHeroSelectUI : MonoBehaviour
 
     private void UnLockHero(int heroNumber)
     {
-        string heroStatusKey = GameData.KeyHeroData + heroNumber;
-        GamePlayerPrefs.SetInt(heroStatusKey, GameData.GameHeroUnLock);
+        string heroStatusKey = "GameHeroData" + heroNumber;
+        GamePlayerPrefs.SetInt(heroStatusKey, 1);
         UpdateHero(heroNumber);
     }
 
     private void UpdateHero(int heroNumber)
     {
-        string heroStatusKey = GameData.KeyHeroData + heroNumber;
+        string heroStatusKey = "GameHeroData" + heroNumber;
         int heroStatus = GamePlayerPrefs.GetInt(heroStatusKey, 0);
         Transform playBtn = HeroItems[heroNumber].transform.Find("PlayButton");
         Transform lockBtn = HeroItems[heroNumber].transform.Find("LockButton");
         if (playBtn && lockBtn)
         {
-            if (heroStatus == GameData.GameHeroUnLock)
+            if (heroStatus == 1)
             {
                 Image image = HeroItems[heroNumber].GetComponent<Image>();
                 image.color = new Color(1, 1, 1, 1);

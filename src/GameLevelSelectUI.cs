@@ -41,7 +41,7 @@ public class GameLevelSelectUI : MonoBehaviour
                         if (mask)
                         {
                             text.gameObject.SetActive(false);
-                            if (GamePlayerPrefs.GetInt(TheGame.Instance.GameLevelNames[i,j], 0) == GameData.GameLevelUnLock)
+                            if (GamePlayerPrefs.GetInt(TheGame.Instance.GameLevelNames[i,j], 0) == 1)
                             {
                                 Destroy(mask.gameObject);
                                 text.gameObject.SetActive(true);
@@ -96,7 +96,7 @@ public class GameLevelSelectUI : MonoBehaviour
     public void UnLockByCoin(int sceneNum)
     {
         SoundManager.Instance.PlayClickSound();
-        if (GamePlayerPrefs.GetInt(GameData.KeyCoinCount,0) >= GameData.UnLockLevelCoins)
+        if (GamePlayerPrefs.GetInt("CoinCount",0) >= 100)
         {
             UpdateCoinCount();
             UnLockLevel(sceneNum);
@@ -114,8 +114,8 @@ public class GameLevelSelectUI : MonoBehaviour
 
     private void UpdateCoinCount()
     {
-        int CoinCount = GamePlayerPrefs.GetInt(GameData.KeyCoinCount, 0) - GameData.UnLockLevelCoins;
-        GamePlayerPrefs.SetInt(GameData.KeyCoinCount, CoinCount);
+        int CoinCount = GamePlayerPrefs.GetInt("CoinCount", 0) - 100;
+        GamePlayerPrefs.SetInt("CoinCount", CoinCount);
         UpdateCoinText();
     }
 
@@ -144,7 +144,7 @@ public class GameLevelSelectUI : MonoBehaviour
     private void UnLockLevel(int sceneNum)
     {
         var levelName = TheGame.Instance.GetLevelNameByNum(sceneNum);
-        GamePlayerPrefs.SetInt(levelName, GameData.GameLevelUnLock);
+        GamePlayerPrefs.SetInt(levelName, 1);
         var go = mLevelItems[levelName];
         if (go)
         {

@@ -117,7 +117,7 @@ public class GameLogic : MonoBehaviour
         obj.tag = GameTags.Untagged;
 
         int coin = 1;
-        if (GamePlayerPrefs.GetInt(GameData.HasBuyDoubleCoins) == 1)
+        if (GamePlayerPrefs.GetInt("HasBuyDoubleCoins") == 1)
         {
             coin = 2;
         }
@@ -393,12 +393,12 @@ public class GameLogic : MonoBehaviour
     public void ContinuePlayByCoin()
     {
         SoundManager.Instance.PlayClickSound();
-        int gameCoins = GamePlayerPrefs.GetInt( GameData.KeyCoinCount, 0 );
+        int gameCoins = GamePlayerPrefs.GetInt( "CoinCount", 0 );
 
-        if (gameCoins >= GameData.ContinuePlayCoins)
+        if (gameCoins >= 50)
         {
-            GamePlayerPrefs.SetInt( GameData.KeyCoinCount, gameCoins - GameData.ContinuePlayCoins );
-            GamePlayerPrefs.SetInt( GameData.KeyHasContinueGame, 1 );
+            GamePlayerPrefs.SetInt( "CoinCount", gameCoins - 50 );
+            GamePlayerPrefs.SetInt( "KeyHasContinueGame", 1 );
             ContinueGame();
         }
     }

@@ -98,45 +98,45 @@ public class GameShopUI : MonoBehaviour
             {
                 if ("com.example.game.doublecoin".Equals(content[0]))
                 {
-                    GamePlayerPrefs.SetInt(GameData.HasBuyRemoveAds, 1);
-                    GamePlayerPrefs.SetInt(GameData.HasBuyDoubleCoins, 1);
+                    GamePlayerPrefs.SetInt("HasBuyRemoveAds", 1);
+                    GamePlayerPrefs.SetInt("HasBuyDoubleCoins", 1);
                     TheGame.Instance.HideBannerAd();
-                    TheGame.Instance.ShowAlertDialog(GameLocalName.LocalBuyOk, GameLocalName.LocalOK);
+                    TheGame.Instance.ShowAlertDialog("LocalBuyOk", "OK");
                 }
                 else if ("com.example.game.coinpack1".Equals(content[0]))
                 {
                     int coins = 200;
-                    if (GamePlayerPrefs.GetInt(GameData.KeyFirstBuy200Coins, 0) == 0)
+                    if (GamePlayerPrefs.GetInt("KeyFirstBuy200Coins", 0) == 0)
                     {
                         coins = 350;
                     }
-                    GamePlayerPrefs.SetInt(GameData.KeyFirstBuy200Coins, 1);
+                    GamePlayerPrefs.SetInt("KeyFirstBuy200Coins", 1);
                     AddCoins(coins);
                 }
                 else if ("com.example.game.coinpack2".Equals(content[0]))
                 {
                     int coins = 500;
-                    if (GamePlayerPrefs.GetInt(GameData.KeyFirstBuy500Coins, 0) == 0)
+                    if (GamePlayerPrefs.GetInt("KeyFirstBuy500Coins", 0) == 0)
                     {
                         coins = 800;
                     }
-                    GamePlayerPrefs.SetInt(GameData.KeyFirstBuy500Coins, 1);
+                    GamePlayerPrefs.SetInt("KeyFirstBuy500Coins", 1);
                     AddCoins(coins);
                 }
                 else if ("com.example.game.coinpack4".Equals(content[0]))
                 {
                     int coins = 1100;
-                    if (GamePlayerPrefs.GetInt(GameData.KeyFirstBuy1100Coins, 0) == 0)
+                    if (GamePlayerPrefs.GetInt("KeyFirstBuy1100Coins", 0) == 0)
                     {
                         coins = 1700;
                     }
-                    GamePlayerPrefs.SetInt(GameData.KeyFirstBuy1100Coins, 1);
+                    GamePlayerPrefs.SetInt("KeyFirstBuy1100Coins", 1);
                     AddCoins(coins);
                 }
             }
             else
             {
-                TheGame.Instance.ShowAlertDialog(GameLocalName.LocalBuyFail, GameLocalName.LocalOK);
+                TheGame.Instance.ShowAlertDialog("BuyFail", "OK");
             }
         }
     }
@@ -145,9 +145,9 @@ public class GameShopUI : MonoBehaviour
     {
         if ("com.example.game.doublecoin".Equals(msg))
         {
-            GamePlayerPrefs.SetInt(GameData.HasBuyRemoveAds, 1);
-            GamePlayerPrefs.SetInt(GameData.HasBuyDoubleCoins, 1);
-            TheGame.Instance.ShowAlertDialog(GameLocalName.LocalBuyOk, GameLocalName.LocalOK);
+            GamePlayerPrefs.SetInt("HasBuyRemoveAds", 1);
+            GamePlayerPrefs.SetInt("HasBuyDoubleCoins", 1);
+            TheGame.Instance.ShowAlertDialog("LocalBuyOk", "OK");
             TheGame.Instance.HideBannerAd();
         }
     }
